@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public class chargeNoteScript : noteScript {
 	protected enum ChargeState {

@@ -356,6 +356,7 @@ public class stageScript : MonoBehaviour {
         finished = false;
 
         liftObject.Translate(new Vector3(0,0,lift));
+        sound.Play();
     }
 
     /// <summary>
