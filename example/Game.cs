@@ -64,21 +64,14 @@ public static class Game {
 	}
 
 	/// <summary>
-	/// What the menu sets before one pattern, given in the course list's line form.
+	/// What the menu sets before one pattern, given in the course list's line form; CourseScript.play
+	/// sets the rest and opens "download".
 	/// </summary>
 	public static void play(string line, bool ex) {
 		string[] contents = line.Split(',');
-		mainScene.Pattern pattern = new mainScene.Pattern(contents[3], int.Parse(contents[0]), int.Parse(contents[1]), float.Parse(contents[2]), contents[4], contents[5], contents[6], contents[7]);
 		stageScript.isEX = ex;
 		stageScript.isCourse = false;
-		// The rest as CourseScript.play(pattern) sets it.
-		stageScript.musicCode = pattern.musicCode;
-		stageScript.boardCode = pattern.boardCode;
-		stageScript.level = pattern.level;
-		stageScript.title = "[" + pattern.level + "] " + pattern.caption;
-		stageScript.pattern = pattern;
-		stageScript.custom = false;
-		stageScript.license = string.Empty;
+		CourseScript.play(new mainScene.Pattern(contents[3], int.Parse(contents[0]), int.Parse(contents[1]), float.Parse(contents[2]), contents[4], contents[5], contents[6], contents[7]));
 	}
 
 	/// <summary>
@@ -139,13 +132,13 @@ public static class Game {
 	static void feed() {
 		foreach (int id in fingers.Keys.ToList()) {
 			Touch held = fingers[id];
+			if (held.phase == TouchPhase.Ended) {
+				fingers.Remove(id);
+				continue;
+			}
 			held.phase = TouchPhase.Stationary;
 			held.deltaPosition = new Vector2(0, 0);
-			if (fingers[id].phase == TouchPhase.Ended) {
-				fingers.Remove(id);
-			} else {
-				fingers[id] = held;
-			}
+			fingers[id] = held;
 		}
 		Input.mouseDown = Input.mouseUp = false;
 		HashSet<int> stepped = new HashSet<int>();

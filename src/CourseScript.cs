@@ -98,7 +98,7 @@ public class CourseScript : MonoBehaviour {
         }
     }
 
-    private void play(mainScene.Pattern pattern) {
+    public static void play(mainScene.Pattern pattern) {
         stageScript.musicCode = pattern.musicCode;
         stageScript.boardCode = pattern.boardCode;
         stageScript.level = pattern.level;
