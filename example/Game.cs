@@ -126,13 +126,14 @@ public static class Game {
 		}
 	}
 
-	// Input lines: "<time> touch <finger> <began|moved|ended> <x> <y>" and "<time> mouse <down|up> <x> <y>"
-	// in screen coordinates from the bottom left, "<time> click <x> <y>" in GUI coordinates from the
-	// top left. A finger held down shows as stationary; it takes one step a frame.
+	// Input lines: "<time> touch <finger> <began|moved|ended|canceled> <x> <y>" and
+	// "<time> mouse <down|up> <x> <y>" in screen coordinates from the bottom left, "<time> click <x> <y>"
+	// in GUI coordinates from the top left. A finger held down shows as stationary; it takes one step
+	// a frame.
 	static void feed() {
 		foreach (int id in fingers.Keys.ToList()) {
 			Touch held = fingers[id];
-			if (held.phase == TouchPhase.Ended) {
+			if (held.phase == TouchPhase.Ended || held.phase == TouchPhase.Canceled) {
 				fingers.Remove(id);
 				continue;
 			}

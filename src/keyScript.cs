@@ -60,7 +60,7 @@ public class keyScript : MonoBehaviour {
 				makeTouch(touch.fingerId, pos);
 			}
 			Finger finger = fingers[touch.fingerId];
-			if (touch.phase == TouchPhase.Ended) {
+			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 				fingers.Remove(touch.fingerId);
 				makeTouchUp(touch.fingerId, pos);
 			}

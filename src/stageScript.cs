@@ -159,7 +159,7 @@ public class stageScript : MonoBehaviour {
             // here.
             if(noteSample == null)
             {
-                noteObjectLine.RemoveAt(i);
+                noteObjectLine.RemoveAt(i--);
             }
             else
             {
@@ -197,7 +197,7 @@ public class stageScript : MonoBehaviour {
             GameObject noteSample = noteObjectLine[i];
             if(noteSample == null)
             {
-                noteObjectLine.RemoveAt(i);
+                noteObjectLine.RemoveAt(i--);
             }
             else
             {
@@ -236,7 +236,7 @@ public class stageScript : MonoBehaviour {
             GameObject noteSample = noteObjectLine[i];
             if(noteSample == null)
             {
-                noteObjectLine.RemoveAt(i);
+                noteObjectLine.RemoveAt(i--);
             }
             else
             {

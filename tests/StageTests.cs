@@ -95,4 +95,26 @@ public class StageTests {
 			Build.distribute = true;
 		}
 	}
+
+	[Fact]
+	public void a_miss_or_a_cancelled_touch_in_a_lane_leaves_the_next_note_to_judge() {
+		// Lanes 0 and 2: a missed hold from 2.0 to 4.0, which stays in the lane ahead of a missed
+		// note at 2.5, then a note swiped or tapped at 3.0. Lane 1: a note at 4.0.
+		string[] chart = {
+			"#BPM 120", "#00151:01000000", "#00251:01", "#00111:00010100",
+			"#00153:01000000", "#00253:01", "#00113:00010100", "#00212:01",
+		};
+		// Finger 3 is cancelled and begins again while finger 4 stays on the screen.
+		string[] input = {
+			"2.40 touch 4 began 1060 100", "2.50 touch 3 began 407 100", "2.55 touch 3 canceled 407 100",
+			"2.95 touch 1 began 220 100", "3.00 touch 1 moved 220 200", "3.00 touch 2 began 640 100",
+			"3.05 touch 1 ended 220 200", "3.05 touch 2 ended 640 100", "4.00 touch 3 began 407 100",
+			"4.05 touch 3 ended 407 100", "4.20 touch 4 ended 1060 100", "10.5 click 40 40",
+		};
+		Play.deleteRecords();
+		Game.play(Play.sample, false);
+		Play.run("download", input, "stage");
+		File.WriteAllLines(Build.folder + "sample.bms", chart);
+		Assert.Contains("ComboBreak: 4\n", Play.capture(() => Game.runTo("hideBar")));
+	}
 }
