@@ -317,8 +317,8 @@ public class stageScript : MonoBehaviour {
 
         // patternScript
         GameObject patternScriptObject = GameObject.Find("stage");
-        this. patternScript = (patternScript)patternScriptObject.GetComponent("patternScript");
-        this. patternScript.make();
+        this.patternScript = (patternScript)patternScriptObject.GetComponent("patternScript");
+        this.patternScript.make();
         List<patternScript.Note> notes = this.patternScript.getNotes();
         int totalValue = 0;
         int numberValue = 0;
@@ -579,7 +579,7 @@ public class stageScript : MonoBehaviour {
                 // 生成
                 patternScript.Note noteSample = readyList[i][0];
                 GameObject objectType = getObjectType(noteSample.type);
-                GameObject noteObjectSample = (GameObject)Instantiate(objectType);
+                GameObject noteObjectSample = Instantiate(objectType);
                 noteScript noteScript = noteObjectSample.GetComponent("noteScript") as noteScript;
                 noteScript.setNote(noteSample.type, noteSample.time, noteSample.timeEnd, patternScript.getTimeScale());
                 getNoteObjectList(noteSample.type).Add(noteObjectSample);
