@@ -77,9 +77,9 @@ public class judgeEffect : MonoBehaviour {
 	public void show(int judge) {
 		lastShown = judge;
 		startTime = Time.time;
-		// The texture column is picked by judge: 3 gives the first column, and -1 gives 0.8, the
-		// poor column.
-		offset.x = timeGood * (3 - judge) + 0.002f;
+		// The texture has five columns 0.2 wide, picked by judge: 3 gives the first column, and -1
+		// gives 0.8, the poor column.
+		offset.x = 0.2f * (3 - judge) + 0.002f;
 		pg = judge == 3;
 		if (judge > 0) {
 			comboNumberScript.showCombo(nowCombo, startTime, pg, true);
