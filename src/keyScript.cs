@@ -115,12 +115,11 @@ public class keyScript : MonoBehaviour {
 			}
 		}
 		if (!lHandled) {
-			// With no drag, the angle eases 10% toward 180 each frame: the fixed point is
-			// 18.000004/0.1, about 180.
-			leftRot.z = leftRot.z * 0.9f + 18.000004f;
+			// With no drag, the angle eases 10% toward 180 each frame.
+			leftRot.z = leftRot.z * 0.9f + 180 * (1 - 0.9f);
 		}
 		if (!rHandled) {
-			rightRot.z = rightRot.z * 0.9f + 18.000004f;
+			rightRot.z = rightRot.z * 0.9f + 180 * (1 - 0.9f);
 		}
 		// Handle angles are clamped between 135 and 225.
 		if (leftRot.z < 135) {
